@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Inspector-filled list of map icon sprites.
+/// </summary>
+public class MapIconList : MonoBehaviour {
+
+    public List<Sprite> mapIcons;
+}
