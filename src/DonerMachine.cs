@@ -298,7 +298,7 @@ public class DonerMachine : OneTapCell
             if (condition)
             {
                 GamePlayController.Instance.TutorialManager
-                    .tutorializedObjects.Add(gameObject);
+                    .tutorializedObjects.Add(RootTransform.gameObject);
             }
         }
         else

@@ -10,14 +10,15 @@ public class GarnorexAppsFlyer : MonoBehaviour
 
     void Start()
     {
-        // Unity's overloaded bool check also treats a destroyed previous instance as absent,
-        // letting a fresh copy initialise again.
-        if (!Instance)
+        // A reference check: Unity's bool check would take a destroyed previous instance as
+        // absent and initialise again.
+        if (ReferenceEquals(Instance, null))
         {
             Instance = this;
             AppsFlyer.setAppsFlyerKey("YOUR_APPSFLYER_DEV_KEY");
             AppsFlyer.setAppID("YOUR_APP_ID");
             AppsFlyer.init("YOUR_APPSFLYER_DEV_KEY", "AppsFlyerTrackerCallbacks");
+            new GarnorexAppsFlyerAnalytics().Init();
         }
     }
 }

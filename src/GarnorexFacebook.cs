@@ -33,6 +33,7 @@ public class GarnorexFacebook : MonoBehaviour
         {
             FB.ActivateApp();
             CallAppEventLogEvent();
+            new GarnorexFacebookAnalytics().Init();
             Debug.Log("Facebook SDK is initialized");
         }
         else
