@@ -22,20 +22,11 @@ namespace UnityEngine
     {
         internal readonly Type[] types;
 
-        public RequireComponent(Type requiredComponent)
-        {
-            types = new[] { requiredComponent };
-        }
+        public RequireComponent(Type requiredComponent) => types = new[] { requiredComponent };
 
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            types = new[] { requiredComponent, requiredComponent2 };
-        }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) => types = new[] { requiredComponent, requiredComponent2 };
 
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            types = new[] { requiredComponent, requiredComponent2, requiredComponent3 };
-        }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) => types = new[] { requiredComponent, requiredComponent2, requiredComponent3 };
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -23,8 +23,8 @@ namespace UnityEngine
         /// <summary>Multiplies the passing of scaled time; 0 freezes it.</summary>
         public static float timeScale
         {
-            get { return scale; }
-            set { scale = Math.Max(0f, value); }
+            get => scale;
+            set => scale = Math.Max(0f, value);
         }
 
         internal static void Advance(float delta)
@@ -106,10 +106,7 @@ namespace UnityEngine
     /// <summary>Text loaded as an asset.</summary>
     public class TextAsset : Object
     {
-        internal TextAsset(string text)
-        {
-            this.text = text;
-        }
+        internal TextAsset(string text) => this.text = text;
 
         public string text { get; }
     }
@@ -122,10 +119,7 @@ namespace UnityEngine
         }
 
         /// <summary>The host's way to make a sprite (not Unity's signature): one that has a name.</summary>
-        public static Sprite Create(string name)
-        {
-            return new Sprite { name = name };
-        }
+        public static Sprite Create(string name) => new Sprite { name = name };
     }
 
     public enum TouchPhase
@@ -140,10 +134,7 @@ namespace UnityEngine
     /// <summary>The animator state that GetCurrentAnimatorStateInfo reports.</summary>
     public struct AnimatorStateInfo
     {
-        internal AnimatorStateInfo(int hash)
-        {
-            shortNameHash = hash;
-        }
+        internal AnimatorStateInfo(int hash) => shortNameHash = hash;
 
         public int shortNameHash { get; }
     }

@@ -73,10 +73,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     /// <summary>Waits the given seconds of unscaled time (runs while timeScale is 0).</summary>
@@ -84,10 +81,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSecondsRealtime(float time)
-        {
-            seconds = time;
-        }
+        public WaitForSecondsRealtime(float time) => seconds = time;
     }
 
     /// <summary>Waits for the end-of-frame phase of the frame.</summary>

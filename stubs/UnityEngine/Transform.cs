@@ -34,9 +34,7 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get; set; }
-
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-
         public Vector3 localScale { get; set; } = Vector3.one;
 
         /// <summary>World position: parent position plus the parent-scaled local position (rotation ignored).</summary>
@@ -150,10 +148,7 @@ namespace UnityEngine
 
         private static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-        internal static Vector3 Unscale(Vector3 v, Vector3 s)
-        {
-            return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
-        }
+        internal static Vector3 Unscale(Vector3 v, Vector3 s) => new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
     }
 
     /// <summary>A Transform with a size; every GameObject here has one. No anchors: rect is centred on the pivot.</summary>

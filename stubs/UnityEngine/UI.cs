@@ -24,8 +24,8 @@ namespace UnityEngine.UI
         /// <summary>How much is shown, clamped to [0, 1].</summary>
         public float fillAmount
         {
-            get { return fill; }
-            set { fill = Mathf.Clamp01(value); }
+            get => fill;
+            set => fill = Mathf.Clamp01(value);
         }
     }
 
