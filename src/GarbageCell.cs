@@ -55,6 +55,10 @@ public class GarbageCell : DragAndDropCell
             // as an undropped drag.
             DragAndDropItem.isDropped = true;
 
+            // Charged before the removal: a removed plate is inactive and its PlateCell no longer
+            // found.
+            int punishment = GivePunishmentForThrowingGarbage(draggedItem);
+
             draggedItem.EndDragJob();
             draggedItem.RemoveTheItem();
 
@@ -65,7 +69,7 @@ public class GarbageCell : DragAndDropCell
                 { "dispose", 1 }
             });
 
-            trashTextAnim.StartCloseCallEffect(GivePunishmentForThrowingGarbage(draggedItem).ToString());
+            trashTextAnim.StartCloseCallEffect(punishment.ToString());
             return true;
         }
 
