@@ -42,6 +42,25 @@ public abstract class KitchenTest : IDisposable
         return cell.RootTransform.GetComponentInChildren<DragAndDropItem>();
     }
 
+    /// <summary>
+    /// What the action wrote to the log (Debug.Log and the stand-ins' lines).
+    /// </summary>
+    protected static string Logged(Action action)
+    {
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     protected void StartRound()
     {
         k.Controller.StartGame();

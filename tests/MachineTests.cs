@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,22 +7,6 @@ using Xunit;
 public class MachineTests : KitchenTest
 {
     static readonly Vector2 Left = new Vector2(-200, 0), Down = new Vector2(0, -200);
-
-    static string Logged(Action act)
-    {
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        return log.ToString();
-    }
 
     void Tap()
     {

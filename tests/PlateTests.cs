@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -99,10 +98,7 @@ public class PlateTests : KitchenTest
         k.Controller.TotalEarnings = 20;
         DragAndDropItem doner = Spawn(Kitchen.Doners);
         GameObject lid = k.Bin.RootTransform.Find("GarbageOpened").gameObject;
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
+        string log = Logged(() =>
         {
             Pointer.BeginDrag(doner);
             k.Bin.OnPointerEnter();
@@ -111,13 +107,9 @@ public class PlateTests : KitchenTest
             k.Bin.OnPointerExit();
             Assert.False(lid.activeSelf);
             Pointer.EndDrag(doner);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Single(Regex.Matches(log.ToString(), "post garbage_can_open"));
-        Assert.Single(Regex.Matches(log.ToString(), "post garbage_can_close"));
+        });
+        Assert.Single(Regex.Matches(log, "post garbage_can_open"));
+        Assert.Single(Regex.Matches(log, "post garbage_can_close"));
 
         Kitchen.Drag(doner, k.Bin);
 

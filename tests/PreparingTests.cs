@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,22 +8,6 @@ using Xunit;
 
 public class PreparingTests : KitchenTest
 {
-    static string Logged(Action act)
-    {
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        return log.ToString();
-    }
-
     /// <summary>
     /// The elapsed seconds reported to Wwise in the log, in order.
     /// </summary>

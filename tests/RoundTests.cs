@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -199,21 +198,5 @@ public class RoundTests : KitchenTest
         T cell = Kitchen.Add<T>(k.Scene.transform, "Spare" + cellType + "/Cell");
         cell.cellType = cellType;
         return cell;
-    }
-
-    static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
     }
 }
