@@ -62,9 +62,9 @@ public static class Program
         FrameLoop.Run(4.5f);
         Print("after baking", Describe(plateItem) + ", shovel at " + k.Oven.RootTransform.localPosition);
 
-        Step("The tomato goes to the bin");
+        Step("The baked plate goes to the bin");
         k.Controller.TotalEarnings = 20;
-        Kitchen.Drag(Top(k.Board.RootTransform), k.Bin);
+        Kitchen.Drag(plateItem, k.Bin);
         FrameLoop.Run(1.1f);
         Print("earnings", k.Controller.TotalEarnings + ", charge shown " + k.TrashText.text + ", coin display " + k.Menu.totalInGameCoinText.text);
 
