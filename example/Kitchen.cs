@@ -131,10 +131,9 @@ public class Kitchen
         tea.beforePreparedSprite = Sprite("tea_brewing");
         tea.preparedSprite = Sprite("tea_ready");
         tea.preparedInHandSprite = Sprite("tea_ready_hand");
+        Add<ParticleAnimator>(tea.transform, "Steam");
         Add<ParticleSystem>(tea.transform, "Steam/SteamParticle");
-        tea.transform.Find("Steam").gameObject.AddComponent<ParticleAnimator>();
-        Add<Image>(tea.transform, "Cooking");
-        tea.transform.Find("Cooking").gameObject.AddComponent<CookingSpriteAnimator>();
+        Add<Image>(tea.transform, "Cooking").gameObject.AddComponent<CookingSpriteAnimator>();
         tea.soundEffectHolder = Sounds(tea.transform, "tea_brewing", "tea_ready", "place");
         return root;
     }
@@ -150,14 +149,17 @@ public class Kitchen
         plate.preparedInHandSprite = Sprite("plate_baked_hand");
         PlateCell plateCell = Add<PlateCell>(root.transform, "PlateCell");
         plateCell.cellType = DragAndDropCell.CellType.DropOnly;
-        plateCell.OnAllItemsPlaced = new UnityEngine.Events.UnityEvent();
-        Add<LocationHolder>(root.transform, "DonerPlace").acceptedTypeDatas = new List<FoodTypeData> { Doners };
-        Add<LocationHolder>(root.transform, "TomatoPlace").acceptedTypeDatas = new List<FoodTypeData> { Tomato };
-        LocationHolder drink = Add<LocationHolder>(root.transform, "DrinkPlace");
-        drink.acceptedTypeDatas = new List<FoodTypeData> { Tea };
-        root.transform.Find("DonerPlace").GetComponent<LocationHolder>().spriteIndex = 0;
-        root.transform.Find("TomatoPlace").GetComponent<LocationHolder>().spriteIndex = 0;
+        Place(root, "DonerPlace", Doners, 0);
+        Place(root, "TomatoPlace", Tomato, 0);
+        Place(root, "DrinkPlace", Tea, -1);
         return root;
+    }
+
+    static void Place(GameObject plateRoot, string name, FoodTypeData type, int spriteIndex)
+    {
+        LocationHolder place = Add<LocationHolder>(plateRoot.transform, name);
+        place.acceptedTypeDatas = new List<FoodTypeData> { type };
+        place.spriteIndex = spriteIndex;
     }
 
     static T Item<T>(GameObject root, string name, FoodTypeData type) where T : DragAndDropItem
@@ -242,8 +244,8 @@ public class Kitchen
         }
         Icon(machine, "doner_machine");
         Sounds(machine, "doner_cooking", "doner_ready", "cut", "turn");
+        Add<ParticleAnimator>(machine, "Smoke").startOnAwake = true;
         Add<ParticleSystem>(machine, "Smoke/SmokeParticle");
-        machine.Find("Smoke").gameObject.AddComponent<ParticleAnimator>().startOnAwake = true;
 
         k.DonerSwipe = Add<SwipeListener>(machine, "SwipeArea");
         k.DonerSwipe.gameObject.AddComponent<Image>();

@@ -19,21 +19,9 @@ public class MenuManager : MonoBehaviour
     {
         if (coinCountEnumInstance != null)
             StopCoroutine(coinCountEnumInstance);
-        coinCountEnumInstance = CountTotalInGameCoin(seconds, from, to);
+        coinCountEnumInstance = GarnorexLerpLikePro.LerpIEnumerator(seconds, new Vector3(from, 0, 0), new Vector3(to, 0, 0),
+            (value) => totalInGameCoinText.text = Mathf.RoundToInt(value.x).ToString(),
+            () => { coinCountEnumInstance = null; });
         StartCoroutine(coinCountEnumInstance);
-    }
-
-    private IEnumerator CountTotalInGameCoin(float seconds, int from, int to)
-    {
-        float elapsed = 0f;
-        while (elapsed < seconds)
-        {
-            totalInGameCoinText.text = Mathf.RoundToInt(Mathf.Lerp(from, to, elapsed / seconds)).ToString();
-            yield return null;
-            elapsed += Time.deltaTime;
-        }
-
-        totalInGameCoinText.text = to.ToString();
-        coinCountEnumInstance = null;
     }
 }

@@ -8,8 +8,8 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class SwipeListener : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
-    public UnityEvent OnSwipeDown = new UnityEvent();
-    public UnityEvent OnSwipeLeft = new UnityEvent();
+    public UnityEvent OnSwipeDown;
+    public UnityEvent OnSwipeLeft;
     /// <summary>
     /// Shorter drags are not swipes.
     /// </summary>
