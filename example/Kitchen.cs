@@ -133,7 +133,9 @@ public class Kitchen
         tea.preparedInHandSprite = Sprite("tea_ready_hand");
         Add<ParticleAnimator>(tea.transform, "Steam");
         Add<ParticleSystem>(tea.transform, "Steam/SteamParticle");
-        Add<Image>(tea.transform, "Cooking").gameObject.AddComponent<CookingSpriteAnimator>();
+        CookingSpriteAnimator cooking = Add<Image>(tea.transform, "Cooking").gameObject.AddComponent<CookingSpriteAnimator>();
+        cooking.rollFrames = new[] { Sprite("tea_cooking_1"), Sprite("tea_cooking_2") };
+        cooking.frameRate = 10;
         tea.soundEffectHolder = Sounds(tea.transform, "tea_brewing", "tea_ready", "place");
         return root;
     }

@@ -73,7 +73,8 @@ public class DragAndDropItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     public bool RaycastLock { get; set; }
 
     /// <summary>
-    /// The ItemInfo price of this type at its upgrade level; 0 for a type with no ItemInfo.
+    /// The ItemInfo price of this food at its upgrade level, both looked up by the food alone, so a
+    /// raw (Tap) tomato costs what a cut one does; 0 for a food with no ItemInfo.
     /// </summary>
     public int PriceOfTheItem
     {
@@ -82,7 +83,7 @@ public class DragAndDropItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             DataManager dataManager = GamePlayController.Instance.DataManager;
             foreach (ItemInfo itemInfo in dataManager.ItemInfoList.ItemInfos)
             {
-                if (itemInfo.ItemFoodType == currentTypeID)
+                if (itemInfo.ItemFoodType.foodTypePart2 == currentTypeID.foodTypePart2)
                 {
                     int level = dataManager.UpgradeInfo.UpgradeValues[dataManager.GetFoodTypeString(currentTypeID)];
                     return itemInfo.FirstDetail[level - 1];
@@ -263,6 +264,8 @@ public class DragAndDropItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     {
         isOnCustomer = false;
         RaycastLock = false;
+        // A reused item comes back at the scale of a new copy, not at that of its last cell.
+        SetInitialScale(1);
         MakeRaycast(true);
     }
 }

@@ -273,7 +273,6 @@ public partial class UpgradeMenu : MonoBehaviour
     public void ResetTheUpgrades()
     {
         upgradeInfo = new UpgradeInfo();
-        // This always writes to Map01 whatever map is current.
-        SaveManager.SaveMapUpgradeInfo(string.Format("Map{0:D2}", 1), upgradeInfo);
+        SaveManager.SaveMapUpgradeInfo(string.Format("Map{0:D2}", GamePlayController.Instance.mapID), upgradeInfo);
     }
 }

@@ -125,6 +125,23 @@ public class PlateTests : KitchenTest
     }
 
     [Fact]
+    public void ARawTomatoInTheBinCostsHalfItsPriceAndComesBackAtTheScaleOfANewCopy()
+    {
+        StartRound();
+        k.Controller.TotalEarnings = 20;
+        DragAndDropItem tomato = ItemOn(k.TomatoSource);
+        Kitchen.Drag(tomato, k.Board);
+        Assert.Equal(1.2f, tomato.transform.localScale.x, 3);
+
+        Kitchen.Drag(tomato, k.Bin);
+
+        Assert.Equal("-1", k.TrashText.text);
+        Assert.Equal(19, k.Controller.TotalEarnings);
+        Assert.Same(tomato, Spawn(Kitchen.Tomato));
+        Assert.Equal(1f, tomato.transform.localScale.x);
+    }
+
+    [Fact]
     public void APlateInTheBinCostsAThirdOfItsTotalAndEarningsStopAtZero()
     {
         PlateCell plate = PlateOnHolder();

@@ -149,16 +149,19 @@ public class UpgradeMenuTests : KitchenTest
     }
 
     [Fact]
-    public void ResettingTheUpgradesSavesEveryOneAtLevelOne()
+    public void ResettingTheUpgradesSavesEveryOneAtLevelOneInTheCurrentMap()
     {
         UpgradeInfo upgrades = new UpgradeInfo();
         upgrades.UpgradeValues["Doner"] = 3;
         upgrades.UpgradeValues["OvenSlot"] = 4;
         SaveManager.SaveMapUpgradeInfo("Map01", upgrades);
+        SaveManager.SaveMapUpgradeInfo("Map02", upgrades);
+        k.Controller.mapID = 2;
 
         k.UpgradeMenu.ResetTheUpgrades();
 
-        UpgradeInfo saved = SaveManager.LoadMapUpgradeInfo("Map01");
+        Assert.Equal(3, SaveManager.LoadMapUpgradeInfo("Map01").UpgradeValues["Doner"]);
+        UpgradeInfo saved = SaveManager.LoadMapUpgradeInfo("Map02");
         Assert.Equal(upgrades.UpgradeValues.Keys, saved.UpgradeValues.Keys);
         Assert.All(saved.UpgradeValues.Values, level => Assert.Equal(1, level));
     }
