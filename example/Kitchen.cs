@@ -18,7 +18,7 @@ public class Kitchen
     public MenuSystem MenuSystem;
 
     public IngredientCell TomatoSource, PlateSource;
-    public ItemHolderCell Board;
+    public TapBoardCell Board;
     public OneTapCell Teapot;
     public SlotUpgrader TeaSlot, DonerSlot, OvenSlot;
     public DonerMachine Doner;
@@ -152,7 +152,7 @@ public class Kitchen
         PlateCell plateCell = Add<PlateCell>(root.transform, "PlateCell");
         plateCell.cellType = DragAndDropCell.CellType.DropOnly;
         Place(root, "DonerPlace", Doners, 0);
-        Place(root, "TomatoPlace", Tomato, 0);
+        Place(root, "TomatoPlace", Tomato, -1);
         Place(root, "DrinkPlace", Tea, -1);
         return root;
     }
@@ -184,7 +184,8 @@ public class Kitchen
         k.PlateSource.foodTypeID = Plate;
         k.PlateSource.HasBaseIngredient = false;
 
-        k.Board = Cell<ItemHolderCell>(scene, "Counter/Board", DragAndDropCell.CellType.DragAndDrop, SlotType.TapBoard_0);
+        k.Board = Cell<TapBoardCell>(scene, "Counter/Board", DragAndDropCell.CellType.DragAndDrop, SlotType.TapBoard_0);
+        k.Board.GetComponent<Image>().sprite = Sprite("board");
         k.Board.acceptedFoodTypeDatas = new List<FoodTypeData> { TappedTomato };
         ((RectTransform)k.Board.transform.parent).sizeDelta = new Vector2(120, 120);
 

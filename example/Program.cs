@@ -29,6 +29,14 @@ public static class Program
         Print("board holds", Describe(Top(k.Board.RootTransform)));
         Print("tomato source restocked", (Top(k.TomatoSource.RootTransform) != null).ToString());
 
+        Step("Tap the tomato on the board until it is cut");
+        TapBehaviour tomatoTaps = tomato.GetComponent<TapBehaviour>();
+        for (int taps = 0; taps < 5 && tomatoTaps.TapStatus == TapBehaviour.Status.BEFORE_TAP; taps++)
+        {
+            Pointer.Down(k.Board);
+            Print("after a tap", Describe(tomato) + ", " + tomatoTaps.TapStatus);
+        }
+
         Step("Tap the teapot, the tea brews in its cell");
         Pointer.Down(k.Teapot);
         FrameLoop.Run(0.2f);
@@ -46,12 +54,16 @@ public static class Program
         DragAndDropItem doner = Top(k.DonerSlot.CellList[0].RootTransform);
         Print("doner cell holds", Describe(doner));
 
-        Step("A plate on the plate holder takes the doner and the tea");
+        Step("A plate on the plate holder takes the doner, the tea and the cut tomato");
         Kitchen.Drag(Top(k.PlateSource.RootTransform), k.PlateHolder);
         DragAndDropItem plateItem = Top(k.PlateHolder.RootTransform);
         PlateCell plate = plateItem.RootTransform.GetComponentInChildren<PlateCell>();
         Print("plate locked", plateItem.RaycastLock.ToString());
         Kitchen.Drag(doner, plate);
+        // The doner fills every Food entry of the plate, so the tomato goes on before the tea
+        // makes it full.
+        Kitchen.Drag(tomato, plate);
+        Print("tomato on the plate", Describe(tomato));
         Kitchen.Drag(tea, plate);
         Print("plate", plate.placedItems.Count + " foods, total price " + plate.GetTotalPriceOfThePlate() + ", locked " + plateItem.RaycastLock);
 

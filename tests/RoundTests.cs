@@ -51,7 +51,6 @@ public class RoundTests : KitchenTest
         Assert.Same(k.Board.RootTransform, tomato.RootTransform.parent);
         Assert.Equal(Kitchen.TappedTomato, tomato.CurrentTypeID);
         Assert.Equal(1.2f, tomato.transform.localScale.x, 3);
-        Assert.False(k.Board.GetComponent<Image>().raycastTarget);
         Assert.Equal("tomato_board", SpriteOf(tomato));
         DragAndDropItem[] stock = Items(k.TomatoSource);
         Assert.Equal(2, stock.Length);
@@ -129,6 +128,44 @@ public class RoundTests : KitchenTest
         Assert.Equal("tomato_slices_plate", SpriteOf(tomato));
 
         Assert.Contains("Wwise: post other_veggie on Tomato", Logged(tap.PlayTapStartSound));
+    }
+
+    [Fact]
+    public void TapsOnTheBoardCutTheTomatoAtTheTapCountOfTheBoardsLevel()
+    {
+        SaveManager.SaveCoins(500);
+        StartRound();
+        Assert.Empty(Logged(() => Pointer.Down(k.Board)));
+        DragAndDropItem tomato = ItemOn(k.TomatoSource);
+        Kitchen.Drag(tomato, k.Board);
+        Kitchen.Drag(Draggable(k.TomatoSource), k.Board);
+        Assert.Equal(new[] { tomato }, Items(k.Board));
+        TapBehaviour tap = tomato.GetComponent<TapBehaviour>();
+
+        Assert.Equal(new[] { "tomato_cut_1", "tomato_cut_2", "tomato_cut_2" },
+            Enumerable.Range(0, 3).Select(i => { Assert.Equal(TapBehaviour.Status.BEFORE_TAP, tap.TapStatus); Pointer.Down(k.Board); return SpriteOf(tomato); }));
+        Assert.Equal(TapBehaviour.Status.AFTER_TAP, tap.TapStatus);
+        Assert.True(tomato.RootTransform.Find("TapEffect/Juice").GetComponent<ParticleSystem>().isPlaying);
+        Assert.Empty(Logged(() => Pointer.Down(k.Board)));
+
+        foreach (UpgradeObject button in k.UpgradeMenu.GetComponentsInChildren<UpgradeObject>().Where(b => b.GetUpgradeName() == "TapBoard_0"))
+            button.GetComponent<Button>().onClick.Invoke();
+        Transform infoBox = k.UpgradeMenu.transform.Find("UpgradeMenu/UpgradeWindow/InfoBox");
+        Assert.Equal("board", infoBox.Find("Horizontal/UpgradeImage").GetComponent<Image>().sprite.name);
+        infoBox.Find("ButtonHolder/UpgradeButton").GetComponent<Button>().onClick.Invoke();
+
+        Kitchen.Drag(tomato, k.Bin);
+        tomato = Draggable(k.TomatoSource);
+        Kitchen.Drag(tomato, k.Board);
+        tap = tomato.GetComponent<TapBehaviour>();
+        Pointer.BeginDrag(Draggable(k.TomatoSource));
+        Pointer.Down(k.Board);
+        Pointer.EndDrag(Draggable(k.TomatoSource));
+        Assert.Equal("tomato_board", SpriteOf(tomato));
+        Pointer.Down(k.Board);
+        Assert.Equal(TapBehaviour.Status.BEFORE_TAP, tap.TapStatus);
+        Pointer.Down(k.Board);
+        Assert.Equal(TapBehaviour.Status.AFTER_TAP, tap.TapStatus);
     }
 
     [Fact]
