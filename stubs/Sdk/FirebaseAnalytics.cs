@@ -8,13 +8,13 @@ using UnityEngine;
 
 namespace Firebase.Analytics
 {
-    /// <summary>A named event parameter: a string, a double or a long.</summary>
+    /// <summary>A named event parameter: a string or a double.</summary>
     public class Parameter
     {
         /// <summary>The parameter's name.</summary>
         public string Name { get; private set; }
 
-        /// <summary>The value: a string, double or long.</summary>
+        /// <summary>The value: a string or a double.</summary>
         public object Value { get; private set; }
 
         public Parameter(string name, string value)
@@ -24,12 +24,6 @@ namespace Firebase.Analytics
         }
 
         public Parameter(string name, double value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public Parameter(string name, long value)
         {
             Name = name;
             Value = value;
@@ -59,12 +53,6 @@ namespace Firebase.Analytics
 
         /// <summary>Every event logged so far, in order: its name and its parameters.</summary>
         public static readonly List<KeyValuePair<string, Parameter[]>> LoggedEvents = new List<KeyValuePair<string, Parameter[]>>();
-
-        /// <summary>Records an event with no parameters.</summary>
-        public static void LogEvent(string name)
-        {
-            LogEvent(name, new Parameter[0]);
-        }
 
         /// <summary>Records an event with its parameters.</summary>
         public static void LogEvent(string name, params Parameter[] parameters)

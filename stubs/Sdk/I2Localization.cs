@@ -17,13 +17,9 @@ namespace I2.Loc
     /// <summary>Keeps the Text on its GameObject showing the translation of its term.</summary>
     public class Localize : MonoBehaviour
     {
-        /// <summary>The term last set.</summary>
-        public string Term { get; set; }
-
-        /// <summary>Stores the term and sets the Text on this GameObject to its translation.</summary>
+        /// <summary>Sets the Text on this GameObject to the term's translation.</summary>
         public void SetTerm(string primary)
         {
-            Term = primary;
             Text text = GetComponent<Text>();
             if (text != null)
             {

@@ -7,11 +7,8 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
     public class PropertyOrderAttribute : Attribute
     {
-        public int Order;
-
         public PropertyOrderAttribute(int order)
         {
-            Order = order;
         }
     }
 
@@ -19,13 +16,8 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
     public class TitleAttribute : Attribute
     {
-        public string Title;
-        public string Subtitle;
-
         public TitleAttribute(string title, string subtitle = null)
         {
-            Title = title;
-            Subtitle = subtitle;
         }
     }
 
@@ -33,13 +25,8 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
     public class ValidateInputAttribute : Attribute
     {
-        public string Condition;
-        public string Message;
-
         public ValidateInputAttribute(string condition, string message = null)
         {
-            Condition = condition;
-            Message = message;
         }
     }
 }

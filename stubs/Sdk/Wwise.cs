@@ -6,28 +6,25 @@ using UnityEngine;
 /// <summary>What ExecuteActionOnEvent does to an event.</summary>
 public enum AkActionOnEventType
 {
-    Stop, Pause, Resume, Break, ReleaseEnvelope
+    Stop
 }
 
 /// <summary>Fade curve of a transition.</summary>
 public enum AkCurveInterpolation
 {
-    Log3, Sine, Log1, InvSCurve, Linear, SCurve, Exp1, SineRecip, Exp3
+    Linear
 }
 
 /// <summary>The sound engine's calls; each is logged and nothing plays.</summary>
 public static class AkSoundEngine
 {
-    private static uint lastPlayingId;
-
-    /// <summary>Posts an event on an object (null: global) and returns a new playing id.</summary>
-    public static uint PostEvent(string eventName, GameObject gameObject)
+    /// <summary>Posts an event on an object (null: global).</summary>
+    public static void PostEvent(string eventName, GameObject gameObject)
     {
         Debug.Log("Wwise: post " + eventName + " on " + Where(gameObject));
-        return ++lastPlayingId;
     }
 
-    /// <summary>Stops, pauses or resumes an event on an object (null: global).</summary>
+    /// <summary>Stops an event on an object (null: global).</summary>
     public static void ExecuteActionOnEvent(string eventName, AkActionOnEventType actionType, GameObject gameObject, int transitionDuration, AkCurveInterpolation fadeCurve)
     {
         Debug.Log("Wwise: " + actionType.ToString().ToLowerInvariant() + " " + eventName + " on " + Where(gameObject)

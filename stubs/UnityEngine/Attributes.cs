@@ -23,10 +23,6 @@ namespace UnityEngine
         internal readonly Type[] types;
 
         public RequireComponent(Type requiredComponent) => types = new[] { requiredComponent };
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) => types = new[] { requiredComponent, requiredComponent2 };
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) => types = new[] { requiredComponent, requiredComponent2, requiredComponent3 };
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -43,29 +39,6 @@ namespace UnityEngine
         public TooltipAttribute(string tooltip)
         {
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class SpaceAttribute : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
     }
 }
 

@@ -15,9 +15,6 @@ namespace UnityEngine
 
         public static float time => (float)timeD;
         public static float deltaTime { get; private set; }
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static int frameCount { get; private set; }
 
         /// <summary>Multiplies the passing of scaled time; 0 freezes it.</summary>
@@ -29,7 +26,6 @@ namespace UnityEngine
 
         internal static void Advance(float delta)
         {
-            unscaledDeltaTime = delta;
             deltaTime = delta * scale;
             unscaledTimeD += delta;
             timeD += (double)delta * scale;
@@ -39,7 +35,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeD = unscaledTimeD = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             frameCount = 0;
             scale = 1;
         }
@@ -49,7 +45,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message ?? "Null");
-        public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + (message ?? "Null"));
     }
 
@@ -67,12 +62,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value ?? "";
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
 
         /// <summary>Nothing to write: the store lives in memory.</summary>
@@ -124,11 +116,6 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
     }
 
     /// <summary>The animator state that GetCurrentAnimatorStateInfo reports.</summary>
@@ -139,15 +126,20 @@ namespace UnityEngine
         public int shortNameHash { get; }
     }
 
-    /// <summary>An animator with no controller: keeps the parameters and the state it is given.</summary>
+    /// <summary>An animator with no controller: keeps the bools and the state it is given; triggers are not kept.</summary>
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        private readonly HashSet<string> triggers = new HashSet<string>();
         private string state = "";
 
-        public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
+        public void SetTrigger(string name)
+        {
+        }
+
+        public void ResetTrigger(string name)
+        {
+        }
+
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
 
@@ -168,15 +160,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A particle effect that only keeps whether it plays, is paused or is stopped.</summary>
+    /// <summary>A particle effect that only keeps whether it plays.</summary>
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
-        public bool isStopped => !isPlaying && !isPaused;
 
-        public void Play() => (isPlaying, isPaused) = (true, false);
-        public void Pause() => (isPlaying, isPaused) = (false, isPlaying || isPaused);
-        public void Stop() => (isPlaying, isPaused) = (false, false);
+        public void Play() => isPlaying = true;
+        public void Pause() => isPlaying = false;
+        public void Stop() => isPlaying = false;
     }
 }

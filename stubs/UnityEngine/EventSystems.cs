@@ -14,26 +14,6 @@ namespace UnityEngine.EventSystems
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
     public interface IBeginDragHandler : IEventSystemHandler
     {
         void OnBeginDrag(PointerEventData eventData);
@@ -49,11 +29,6 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public interface IDropHandler : IEventSystemHandler
-    {
-        void OnDrop(PointerEventData eventData);
-    }
-
     /// <summary>Data of an event sent by the event system.</summary>
     public class BaseEventData
     {
@@ -62,9 +37,7 @@ namespace UnityEngine.EventSystems
     /// <summary>Data of a pointer event (the host makes it; Unity's constructor takes an EventSystem).</summary>
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
 
     /// <summary>The host's input (not Unity API): sends pointer events to a target as the EventSystem would.</summary>
@@ -86,21 +59,21 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>If Hits, calls OnPointerDown on every enabled handler of target's GameObject; whether any got it.</summary>
-        public static bool Down(Component target, Vector2 position = default)
+        public static bool Down(Component target)
         {
-            PointerEventData data = new PointerEventData { position = position, pressPosition = position };
+            PointerEventData data = new PointerEventData();
             return Hits(target) && Deliver<IPointerDownHandler>(target.gameObject, h => h.OnPointerDown(data));
         }
 
         /// <summary>If Hits, starts a drag on target's GameObject and calls OnBeginDrag; whether any handler got it.</summary>
-        public static bool BeginDrag(Component target, Vector2 position = default)
+        public static bool BeginDrag(Component target)
         {
             if (!Hits(target))
             {
                 return false;
             }
             dragged = target.gameObject;
-            PointerEventData data = dragData = new PointerEventData { position = position, pressPosition = position };
+            PointerEventData data = dragData = new PointerEventData();
             return Deliver<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
         }
 
@@ -111,7 +84,6 @@ namespace UnityEngine.EventSystems
             if (!Object.IsDead(dragged))
             {
                 data.delta = delta;
-                data.position += delta;
                 Deliver<IDragHandler>(dragged, h => h.OnDrag(data));
             }
         }

@@ -133,8 +133,6 @@ namespace UnityEngine
             invokes.Add(new Pending { target = target, method = method, due = Time.timeD + Math.Max(0f, time), order = order++ });
         }
 
-        internal static void CancelInvokes(MonoBehaviour target) => invokes.RemoveAll(p => ReferenceEquals(p.target, target));
-
         private static List<Pending> TakeDue(List<Pending> list)
         {
             List<Pending> due = list.Where(p => p.due <= Time.timeD + Epsilon).OrderBy(p => p.due).ThenBy(p => p.order).ToList();

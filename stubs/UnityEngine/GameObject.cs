@@ -13,22 +13,8 @@ namespace UnityEngine
         [NonSerialized] private bool active;
         [NonSerialized] private bool dying;
 
-        /// <summary>An active GameObject at the scene root.</summary>
-        public GameObject() : this(true, "New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(true, name)
         {
-        }
-
-        /// <summary>An active GameObject at the scene root with these components added in order.</summary>
-        public GameObject(string name, params Type[] components) : this(true, name)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         private GameObject(bool active, string name)
@@ -129,27 +115,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => First<T>(Collect<T>(true, true, false));
         public Component GetComponent(Type type) => components.Find(c => !c.destroyed && type.IsInstanceOfType(c));
-        public T[] GetComponents<T>() => Collect<T>(true, false, false).ToArray();
 
         /// <summary>Depth first, self first; skips GameObjects not active in hierarchy unless includeInactive.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false) => First<T>(Collect<T>(includeInactive, true, true));
 
         /// <summary>Depth first, self first; skips GameObjects not active in hierarchy unless includeInactive.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(includeInactive, false, true).ToArray();
-
-        /// <summary>Self, then each ancestor, among GameObjects active in hierarchy.</summary>
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = rect; t != null; t = t.parentT)
-            {
-                T found = t.go.activeInHierarchy ? t.go.GetComponent<T>() : default;
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default;
-        }
 
         private static T First<T>(List<T> found) => found.Count > 0 ? found[0] : default;
 

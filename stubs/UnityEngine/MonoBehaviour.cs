@@ -31,14 +31,10 @@ namespace UnityEngine
         /// <summary>Stops every coroutine started by that method name.</summary>
         public void StopCoroutine(string methodName) => FrameLoop.StopWhere(c => ReferenceEquals(c.owner, this) && c.method == methodName);
 
-        public void StopCoroutine(Coroutine routine) => FrameLoop.StopWhere(c => ReferenceEquals(c, routine));
         public void StopAllCoroutines() => FrameLoop.StopAll(this);
 
         /// <summary>Calls the parameterless method of that name after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => FrameLoop.AddInvoke(this, methodName, time);
-
-        /// <summary>Drops every pending Invoke of this behaviour.</summary>
-        public void CancelInvoke() => FrameLoop.CancelInvokes(this);
     }
 
     /// <summary>Base of what a coroutine can yield.</summary>

@@ -1,37 +1,17 @@
 // Stand-in for Unity's engine: Transform and RectTransform. Written from the project's calls, not
 // from Unity's source. Simplification: world position ignores rotation; no anchors or layout.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Position, rotation, scale and place in the hierarchy; enumerates its children.</summary>
-    public class Transform : Component, IEnumerable
+    /// <summary>Position, rotation, scale and place in the hierarchy.</summary>
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentT;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
-        /// <summary>The parent; setting it keeps the world pose.</summary>
-        public Transform parent
-        {
-            get => parentT;
-            set => SetParent(value, true);
-        }
-
-        /// <summary>The topmost ancestor (self at the root).</summary>
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentT != null)
-                {
-                    t = t.parentT;
-                }
-                return t;
-            }
-        }
+        public Transform parent => parentT;
 
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
@@ -55,8 +35,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentT == null ? localScale : Scale(parentT.lossyScale, localScale);
 
         public int childCount => children.Count;
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>Moves under parent (last sibling); worldPositionStays keeps the world pose, else the local one.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -127,8 +105,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.FindIndex(c => ReferenceEquals(c, this));
-
         public void SetSiblingIndex(int index)
         {
             if (parentT == null)
@@ -140,11 +116,7 @@ namespace UnityEngine
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        /// <summary>Enumerates a snapshot of the children, so destroying them while looping is safe.</summary>
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         private static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
@@ -156,14 +128,7 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
-        /// <summary>The local rectangle: centred, sizeDelta wide and high.</summary>
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
-
-        /// <summary>The local position's x and y.</summary>
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(localPosition.x, localPosition.y);
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
+        /// <summary>The local rectangle: sizeDelta wide and high.</summary>
+        public Rect rect => new Rect(sizeDelta.x, sizeDelta.y);
     }
 }

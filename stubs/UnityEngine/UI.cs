@@ -50,15 +50,13 @@ namespace UnityEngine.UI
         {
         }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 }
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>Base of UnityEvent; Instantiate gives each copy an empty one.</summary>
     [Serializable]
@@ -73,33 +71,12 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())
             {
                 call();
-            }
-        }
-    }
-
-    /// <summary>A list of one-argument listeners called in the order they were added.</summary>
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.RemoveAll(c => c == call);
-        public void RemoveAllListeners() => calls.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in calls.ToArray())
-            {
-                call(arg0);
             }
         }
     }
