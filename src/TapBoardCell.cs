@@ -53,9 +53,10 @@ public class TapBoardCell : ItemHolderCell, IPointerDownHandler, IUpgradable
             return;
 
         tapBehaviour.PlayTapStartSound();
-        if (tapBehaviour.GetTapEffects() != null)
+        ParticleSystem[] tapEffects = tapBehaviour.GetTapEffects();
+        if (tapEffects != null)
         {
-            foreach (ParticleSystem tapEffect in tapBehaviour.GetTapEffects())
+            foreach (ParticleSystem tapEffect in tapEffects)
                 tapEffect.Play();
         }
         tapBehaviour.ApplyBoardSprite(Mathf.Min(tapCount, tapBehaviour.OnBoardSprites.Length - 1));

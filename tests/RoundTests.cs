@@ -158,9 +158,10 @@ public class RoundTests : KitchenTest
         tomato = Draggable(k.TomatoSource);
         Kitchen.Drag(tomato, k.Board);
         tap = tomato.GetComponent<TapBehaviour>();
-        Pointer.BeginDrag(Draggable(k.TomatoSource));
+        DragAndDropItem dragged = Draggable(k.TomatoSource);
+        Pointer.BeginDrag(dragged);
         Pointer.Down(k.Board);
-        Pointer.EndDrag(Draggable(k.TomatoSource));
+        Pointer.EndDrag(dragged);
         Assert.Equal("tomato_board", SpriteOf(tomato));
         Pointer.Down(k.Board);
         Assert.Equal(TapBehaviour.Status.BEFORE_TAP, tap.TapStatus);
