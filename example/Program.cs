@@ -54,16 +54,15 @@ public static class Program
         DragAndDropItem doner = Top(k.DonerSlot.CellList[0].RootTransform);
         Print("doner cell holds", Describe(doner));
 
-        Step("A plate on the plate holder takes the doner, the tea and the cut tomato");
+        Step("A plate on the plate holder takes the doner and the tea, not the cut tomato");
         Kitchen.Drag(Top(k.PlateSource.RootTransform), k.PlateHolder);
         DragAndDropItem plateItem = Top(k.PlateHolder.RootTransform);
         PlateCell plate = plateItem.RootTransform.GetComponentInChildren<PlateCell>();
         Print("plate locked", plateItem.RaycastLock.ToString());
         Kitchen.Drag(doner, plate);
-        // The doner fills every Food entry of the plate, so the tomato goes on before the tea
-        // makes it full.
+        // The doner fills every Food entry of the plate, so the tomato goes back to the board.
         Kitchen.Drag(tomato, plate);
-        Print("tomato on the plate", Describe(tomato));
+        Print("tomato back on the board", (tomato.RootTransform.parent == k.Board.RootTransform) + ", " + Describe(tomato));
         Kitchen.Drag(tea, plate);
         Print("plate", plate.placedItems.Count + " foods, total price " + plate.GetTotalPriceOfThePlate() + ", locked " + plateItem.RaycastLock);
 

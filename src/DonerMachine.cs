@@ -95,6 +95,7 @@ public class DonerMachine : OneTapCell
         /// The other swipe direction is ignored.
         /// </summary>
         private bool isSlice; // else TurnState
+        private bool isCutting;
 
         public ReadyState(DonerMachine donerMachine,
             bool isSlice) : base(donerMachine)
@@ -112,9 +113,12 @@ public class DonerMachine : OneTapCell
         public override void HandleGesture(Swipe swipe)
         {
             // A cut waits for its animation before advancing, while a turn advances at once and
-            // TurnState plays the animation in its own Start.
-            if (swipe == Swipe.DOWN && isSlice)
+            // TurnState plays the animation in its own Start. A swipe during the cut is ignored.
+            if (swipe == Swipe.DOWN && isSlice && !isCutting)
+            {
+                isCutting = true;
                 donerMachine.StartCoroutine(donerMachine.Cut(() => NextState()));
+            }
             else if (swipe == Swipe.LEFT && !isSlice)
                 NextState();
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -52,9 +53,8 @@ public class GarnorexAppsFlyerAnalytics
             {
                 foreach (KeyValuePair<string, double> entry in additionalNumericParams)
                 {
-                    // ToString uses the device's current culture, so 1.5 may arrive as "1,5" on
-                    // some locales.
-                    appsFlyerparams.Add(entry.Key, entry.Value.ToString());
+                    // The invariant culture keeps a point as the decimal separator on every locale.
+                    appsFlyerparams.Add(entry.Key, entry.Value.ToString(CultureInfo.InvariantCulture));
                 }
             }
             AppsFlyer.trackRichEvent(adEvent.ToString(), appsFlyerparams);
@@ -98,7 +98,7 @@ public class GarnorexAppsFlyerAnalytics
                 {"af_currency", currencyName},
                 {"af_date_a", purchaseDate},
                 {"af_success", purchaseState},
-                {"af_price", value.ToString()},
+                {"af_price", value.ToString(CultureInfo.InvariantCulture)},
                 {"af_validated", "true"},
                 { "Platform", platform},
                 { "Device_Info", SystemInfo.deviceModel},
@@ -129,7 +129,7 @@ public class GarnorexAppsFlyerAnalytics
             Dictionary<string, string> appsFlyerParams = new Dictionary<string, string>()
             {
                 {"af_description", itemName},
-                {"af_value", value.ToString()}
+                {"af_value", value.ToString(CultureInfo.InvariantCulture)}
             };
 
             if (additionalStringParams != null)
@@ -144,7 +144,7 @@ public class GarnorexAppsFlyerAnalytics
             {
                 foreach (KeyValuePair<string, double> entry in additionalNumericParams)
                 {
-                    appsFlyerParams.Add(entry.Key, entry.Value.ToString());
+                    appsFlyerParams.Add(entry.Key, entry.Value.ToString(CultureInfo.InvariantCulture));
                 }
             }
             AppsFlyer.trackRichEvent(eventName, appsFlyerParams);

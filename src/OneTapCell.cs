@@ -50,6 +50,8 @@ public class OneTapCell : Cell, IPointerDownHandler, IUpgradable, ITutorialize
     {
         GameTutorialManager.OnTutorialize -= StartOrEndTutorial;
         GamePlayController.OnResetGameMechanics -= ResetObjectAtTheEnd;
+        // A disable stops the pending tap's coroutine, which would have released the lock.
+        tapLock = false;
     }
 
     #endregion

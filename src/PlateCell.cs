@@ -153,8 +153,9 @@ public class PlateCell : DragAndDropCell
         if (draggedItem != null)
         {
             LocationHolder locationHolder = GetLocationHolderForFoodType(draggedItem.CurrentTypeID);
-            // A location must exist that accepts this exact type and has no item under it yet.
-            if (locationHolder != null && currentlyAcceptedTypeIds.Count > 0)
+            // A location must exist that accepts this exact type and has no item under it yet, and
+            // the type must still be missing.
+            if (locationHolder != null && currentlyAcceptedTypeIds.Contains(draggedItem.CurrentTypeID))
             {
                 draggedItem.OnPlaceItemSound();
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
@@ -131,11 +132,17 @@ public class AnalyticsTests : KitchenTest
         Assert.Equal("item_category=Order item_name=Map01 virtual_currency_name=Coin value=4", Fir(0));
         Assert.Equal("fir:earn_virtual_currency fb:Earn_Virtual_Currency", Sent());
 
-        GarnorexAnalytics.LogInAppPurchaseIOS("Gems", "Pack", "t1", "USD", "2024-05-01", "Purchased", 2, "r");
+        // On a locale with a decimal comma the price still goes with a point.
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        GarnorexAnalytics.LogInAppPurchaseIOS("Gems", "Pack", "t1", "USD", "2024-05-01", "Purchased", 2.5f, "r");
+        CultureInfo.CurrentCulture = culture;
         GarnorexAnalytics.LogInAppPurchaseAndroid("Gems", "Pack", "t1", "USD", "2024-05-01", "Purchased", 2, "r");
+        Assert.Equal("2.5", AppsFlyer.TrackedEvents[0].Value["af_price"]);
         Assert.Equal("IOS", AppsFlyer.TrackedEvents[0].Value["Platform"]);
         Assert.Equal("Android", AppsFlyer.TrackedEvents[1].Value["Platform"]);
-        Assert.StartsWith("item_category=Gems item_name=Pack currency=USD value=2 transaction_id=t1 start_date=2024-05-01", Fir(0));
+        Assert.StartsWith("item_category=Gems item_name=Pack currency=USD value=2.5 transaction_id=t1 start_date=2024-05-01", Fir(0));
         Assert.Equal("USD", FB.LoggedEvents[0].Parameters[AppEventParameterName.Currency]);
         Assert.Equal("af:af_purchase af:af_purchase fir:add_to_cart fir:add_to_cart"
             + " fb:fb_mobile_purchase fb:In_App_Purchase fb:fb_mobile_purchase fb:In_App_Purchase", Sent());

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -116,13 +117,16 @@ public class MachineTests : KitchenTest
         Assert.Contains("post doner_ready", log);
         Assert.Equal(0, Filled(k.DonerSlot));
 
+        // A second swipe down during the cut starts no second cut.
         log = Logged(() =>
         {
             Swipe(Left);
+            Kitchen.Swipe(k.DonerSwipe, Down);
             Swipe(Down);
         });
         Assert.Contains("post turn", log);
-        Assert.Contains("post cut", log);
+        Assert.Single(Regex.Matches(log, "post cut"));
+        Assert.Single(Regex.Matches(log, "post doner_cooking"));
         Assert.Equal(2, Filled(k.DonerSlot));
         Assert.True(FireOn);
     }

@@ -47,12 +47,14 @@ public class PlateTests : KitchenTest
         Assert.Null(Put(ItemOn(k.TomatoSource), plate));
         Assert.NotNull(Put(Spawn(Kitchen.Doners), plate));
         Assert.Null(Put(Spawn(Kitchen.Doners), plate));
+        DragAndDropItem tomato = ItemOn(k.TomatoSource);
+        tomato.GetComponent<TapBehaviour>().SetStatus(TapBehaviour.Status.AFTER_TAP);
+        // The doner filled the tomato's Food entry, though the tomato's place is free.
+        Assert.Null(Put(tomato, plate));
         Assert.Equal("DrinkPlace", Put(Spawn(Kitchen.Tea), plate).name);
         Assert.Equal(1, plate.GetRemainingItemCount());
         Assert.Equal("DrinkPlace2", Put(Spawn(Kitchen.Tea), plate).name);
 
-        DragAndDropItem tomato = ItemOn(k.TomatoSource);
-        tomato.GetComponent<TapBehaviour>().SetStatus(TapBehaviour.Status.AFTER_TAP);
         Assert.Null(Put(tomato, plate));
         Assert.Equal(3 + 10 + 4 + 4, plate.GetTotalPriceOfThePlate());
     }
